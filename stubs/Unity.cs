@@ -71,9 +71,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled { get; set; } = true;
-
-        public bool isActiveAndEnabled => enabled;
+        public bool isActiveAndEnabled { get; set; } = true;
     }
 
     public class MonoBehaviour : Behaviour
