@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Symbiosis;
 using Symbiosis.Extensions;
 using Symbiosis.ModBehaviours;
@@ -23,6 +24,28 @@ public class HoarderBugTests
             Time.Advance(1.9f);
             Assert.Single(item.Uses);
             Time.Advance(0.2f);
+            Assert.Equal(2, item.Uses.Count);
+        }));
+    }
+
+    /// <summary>A roll that always lands on the highest value it may return.</summary>
+    private sealed class HighestRandom : System.Random
+    {
+        public override int Next(int minValue, int maxValue) => maxValue - 1;
+    }
+
+    [Fact]
+    public void ItemUse_TheWaitReachesTheMaxInterval()
+    {
+        var item = Game.Item<TestItem>(new Vector3(0, 1, 125));
+        Game.With(Config.MinItemUseInterval, 1, () => Game.With(Config.MaxItemUseInterval, 1, () =>
+        {
+            var bug = Game.Bug(new Vector3(0, 0, 125), item);
+            typeof(Mod_HoarderBug).GetField("_rand", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(bug.GetComponent<Mod_HoarderBug>(), new HighestRandom());
+            Config.MaxItemUseInterval.Value = 2;
+            Time.Advance(1);
+            Time.Advance(1.5f);
             Assert.Equal(2, item.Uses.Count);
         }));
     }

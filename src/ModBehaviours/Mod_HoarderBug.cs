@@ -117,9 +117,9 @@ namespace Symbiosis.ModBehaviours
                     Plugin.Log.LogError(e);
                 }
 
-                // The wait is read from config each pass, so changes apply to the next wait.
+                // The wait is read from config each pass, so changes apply to the next wait; Max is included.
                 yield return new WaitForSeconds(_rand.Next(Plugin.ConfigManager.HoarderBug.MinItemUseInterval.Value,
-                    Plugin.ConfigManager.HoarderBug.MaxItemUseInterval.Value));
+                    Plugin.ConfigManager.HoarderBug.MaxItemUseInterval.Value + 1));
             }
         }
     }
