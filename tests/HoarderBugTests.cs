@@ -43,6 +43,7 @@ public class HoarderBugTests
             var bug = Game.Bug(new Vector3(0, 0, 125), item);
             typeof(Mod_HoarderBug).GetField("_rand", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(bug.GetComponent<Mod_HoarderBug>(), new HighestRandom());
+            // The first wait is 1 s whatever the roll; the next one rolls the highest in 1..2.
             Config.MaxItemUseInterval.Value = 2;
             Time.Advance(1);
             Time.Advance(1.5f);
