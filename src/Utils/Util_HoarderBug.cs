@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 namespace Symbiosis.Utils
@@ -41,9 +42,8 @@ namespace Symbiosis.Utils
         public static float GetNestSize(HoarderBugAI hoarderBug)
         {
             var bugs = Object.FindObjectsOfType<HoarderBugAI>();
-            var bugsInSameNest = System.Linq.Enumerable.Where(bugs, x => x.nestPosition == hoarderBug.nestPosition);
-            var count = System.Linq.Enumerable.Count(bugsInSameNest);
-            return (((float)count) * 0.5f) + 1f;
+            var count = bugs.Count(x => x.nestPosition == hoarderBug.nestPosition);
+            return count * 0.5f + 1f;
         }
     }
 }
