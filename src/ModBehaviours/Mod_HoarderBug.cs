@@ -14,7 +14,7 @@ namespace Symbiosis.ModBehaviours
     /// <summary>
     /// Adds timed item use, spreading out around the nest, and dropping the held item on death.
     /// </summary>
-    public class Mod_HoarderBug : NuclearLib.ModContent.ModAI
+    public class Mod_HoarderBug : ModAI
     {
         public bool activatingItem;
         public GrabbableObject lastItem;
