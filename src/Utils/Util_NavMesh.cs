@@ -11,10 +11,10 @@ namespace Symbiosis.Utils
         /// </summary>
         public static Vector3 GetRandomPointInArea(Vector3 center, float radius)
         {
-            var vector3 = Random.insideUnitSphere * radius;
-            vector3 += center;
+            var point = Random.insideUnitSphere * radius;
+            point += center;
 
-            NavMesh.SamplePosition(vector3, out var hit, radius, NavMesh.AllAreas);
+            NavMesh.SamplePosition(point, out var hit, radius, NavMesh.AllAreas);
 
             return hit.position;
         }
